@@ -18,7 +18,11 @@ namespace Spy
         private ErrLog errlog;
         public string mcnStr;
         public string ConnType;
-        public string ConnectionString;
+        public string ConnectionString
+        {
+            get { return mcnStr; }
+            set { mcnStr = value; }
+        }
 
 		public DBOperate()
 		{
@@ -227,15 +231,15 @@ namespace Spy
 		}
 
 		/// <summary>
-		/// A call with no extra values binds to the public overload, which takes exact arguments.
-		/// Only calls that pass values reach this one.
+		/// A call with no extra values binds to the overload without values, which takes exact
+		/// arguments. Only calls that pass values reach this one.
 		/// </summary>
-		private DataSet ShowData(string sql,ref string strErr,params object[] values)
+		public DataSet ShowData(string sql,ref string strErr,params object[] values)
 		{
 			return FillData(sql,values,"错误：(数据库操作)，检索相关数据时失败，原因：",ref strErr);
 		}
 
-		private bool recordexist(string sql,ref string strErr,params object[] values)
+		public bool recordexist(string sql,ref string strErr,params object[] values)
 		{
 			DataSet objDataSet=FillData(sql,values,"错误：(数据库操作)，查询相关数据时失败，原因：",ref strErr);
 			// A failed query also yields no rows, so false means either "not found" or "error".
@@ -243,7 +247,7 @@ namespace Spy
 			return (objDataSet.Tables.Count>0)&&(objDataSet.Tables[0].Rows.Count>0);
 		}
 
-		private bool dealdata(string sql,params object[] values)
+		public bool dealdata(string sql,params object[] values)
 		{
 			OleDbConnection cnn=new OleDbConnection();
 			cnn.ConnectionString=mcnStr;

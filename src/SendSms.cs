@@ -146,6 +146,38 @@ namespace Spy
 			return StrRet;
 		}
 
+		private unsafe delegate bool ReadBuffer(int ComIndex,char* Buffer);
+
+		/// <summary>
+		/// Lets the driver fill a 200-byte buffer and hands back its text through GetString.
+		/// </summary>
+		private unsafe bool ReadString(ReadBuffer Read,int ComIndex,out string StrRet)
+		{
+			bool bRet;
+			byte[] ByteA=new Byte[200];
+			fixed(byte* pByte=ByteA)
+			{
+				bRet=Read(ComIndex,(char*)pByte);
+				StrRet=GetString(pByte,200);
+			}
+			return bRet;
+		}
+
+		public unsafe bool GetSCA(int ComIndex,out string SCA)    //得到短信中心号
+		{
+			return ReadString(AscendSMS.GetSCA,ComIndex,out SCA);
+		}
+
+		public unsafe bool GetNewMsg(int ComIndex,out string NewMsg)    //读新短信：手机号|时间|内容
+		{
+			return ReadString(AscendSMS.GetNewMsg,ComIndex,out NewMsg);
+		}
+
+		public unsafe bool GetFailedMsg(int ComIndex,out string Msg)    //读发送失败的短信：序号|手机号|内容
+		{
+			return ReadString(AscendSMS.GetFailedMsg,ComIndex,out Msg);
+		}
+
         public int GetUnSendCount(int ComIndex)
         {
             return  AscendSMS.GetUnSendCount(ComIndex);
