@@ -1636,7 +1636,7 @@ namespace Spy
             this.lv_web.Size = new System.Drawing.Size(410, 448);
             this.lv_web.TabIndex = 22;
             this.lv_web.View = System.Windows.Forms.View.Details;
-            this.lv_web.SelectedIndexChanged += new System.EventHandler(this.lv_web_SelectedIndexChanged);
+            this.lv_web.SelectedIndexChanged += new System.EventHandler(this.lv_icmp_SelectedIndexChanged);
             this.lv_web.MouseUp += new System.Windows.Forms.MouseEventHandler(this.lv_web_MouseUp);
             this.lv_web.DoubleClick += new System.EventHandler(this.lv_web_DoubleClick);
             // 

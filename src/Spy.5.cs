@@ -447,30 +447,36 @@ namespace Spy
 
 			if (cb_sendmail)
 			{
-				string errmsg="";
-				DataSet ds = new DataSet();
-				class_mail_smtp mail = new class_mail_smtp();
-				
-				ds = this.DbOper.ShowData("select * from mailmsg where status = 0",ref errmsg);
-				if (ds.Tables[0].Rows.Count>0)
-				{
-					if (cclass_mail_smtp.Esmtp == 1)
-					{
-						mail.UserName = cclass_mail_smtp.UserName;
-						mail.Password = cclass_mail_smtp.Password;
-					}
-					mail.Server = cclass_mail_smtp.Server;
-					mail.Esmtp = cclass_mail_smtp.Esmtp;
-					mail.From = cclass_mail_smtp.From;
-					mail.To = ds.Tables[0].Rows[0]["address"].ToString();
-					mail.Subject = ds.Tables[0].Rows[0]["title"].ToString();
-					mail.Body = ds.Tables[0].Rows[0]["msg"].ToString();
-					mail.SendMail();
-					this.DbOper.dealdata("update mailmsg set status = 1,sendtime = '"+DateTime.Now.ToString()+"' where id ="+ds.Tables[0].Rows[0]["id"].ToString());
-				}
+				SendMail(this.DbOper);
 			}
 			refreshinfocount();
 			isSendMsg = false;
+		}
+
+		//发送一封待发邮件
+		private void SendMail(DBOperate DbOper)
+		{
+			string errmsg="";
+			DataSet ds = new DataSet();
+			class_mail_smtp mail = new class_mail_smtp();
+			
+			ds = DbOper.ShowData("select * from mailmsg where status = 0",ref errmsg);
+			if (ds.Tables[0].Rows.Count>0)
+			{
+				if (cclass_mail_smtp.Esmtp == 1)
+				{
+					mail.UserName = cclass_mail_smtp.UserName;
+					mail.Password = cclass_mail_smtp.Password;
+				}
+				mail.Server = cclass_mail_smtp.Server;
+				mail.Esmtp = cclass_mail_smtp.Esmtp;
+				mail.From = cclass_mail_smtp.From;
+				mail.To = ds.Tables[0].Rows[0]["address"].ToString();
+				mail.Subject = ds.Tables[0].Rows[0]["title"].ToString();
+				mail.Body = ds.Tables[0].Rows[0]["msg"].ToString();
+				mail.SendMail();
+				DbOper.dealdata("update mailmsg set status = 1,sendtime = '"+DateTime.Now.ToString()+"' where id ="+ds.Tables[0].Rows[0]["id"].ToString());
+			}
 		}
 			
 		#endregion
