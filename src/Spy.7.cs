@@ -110,8 +110,9 @@ namespace Spy
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
-			this.Show();
+			// 先恢复再显示，否则显示时仍为最小化，又会被隐藏
 			this.WindowState = FormWindowState.Normal;
+			this.Show();
 			this.Activate();
 			Notfy_icon.Visible = false;
 		}

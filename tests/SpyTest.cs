@@ -183,6 +183,11 @@ namespace SpyTests
 			{
 				closer.Stop();
 			}
+			// 关闭的对话框不会自行释放，留给终结器时 Mono 会在其所有者的字体已释放后重新布局而崩溃
+			foreach (Form form in seen)
+			{
+				form.Dispose();
+			}
 			return texts;
 		}
 	}
