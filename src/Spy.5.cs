@@ -583,14 +583,16 @@ namespace Spy
 							cclass_sms.CanGet = true;
 							return;
 						}
+						// Mono keeps no selection in a list whose handle was never made (its tab never shown)
+						IntPtr handle = lv_per.Handle;
 						for(i=0;i<lv_per.Items.Count;i++)
 						{
 							lv_per.Items[i].Selected = false;
 						}
 						lv_per.Items[intindex].Selected = true;
 						e = new EventArgs();
+						cclass_sms.Addmsg("O","",str_cmd,"重启"+cclass_per[intindex].svrname+"服务器操作成功，功能稍候生效！","","");
 						menuitem_per_reset_Click(this,e);
-						cclass_sms.Addmsg("O","",str_cmd,"","重启"+cclass_per[intindex].svrname+"服务器操作成功，功能稍候生效！","");
 						cclass_sms.CanGet = true;
 						return;
 					}
@@ -602,14 +604,15 @@ namespace Spy
 							cclass_sms.CanGet = true;
 							return;
 						}
+						IntPtr handle = lv_per.Handle;
 						for(i=0;i<lv_per.Items.Count;i++)
 						{
 							lv_per.Items[i].Selected = false;
 						}
 						lv_per.Items[intindex].Selected = true;
 						e = new EventArgs();
+						cclass_sms.Addmsg("O","",str_cmd,"关闭"+cclass_per[intindex].svrname+"服务器操作成功，功能稍候生效！","","");
 						menuitem_per_shutdown_Click(this,e);
-						cclass_sms.Addmsg("O","",str_cmd,"","关闭"+cclass_per[intindex].svrname+"服务器操作成功，功能稍候生效！","");
 						cclass_sms.CanGet = true;
 						return;
 					}
@@ -621,6 +624,7 @@ namespace Spy
 							cclass_sms.CanGet = true;
 							return;
 						}
+						IntPtr handle = lv_ser.Handle;
 						for(i=0;i<lv_ser.Items.Count;i++)
 						{
 							lv_ser.Items[i].Selected = false;
@@ -628,18 +632,19 @@ namespace Spy
 						lv_ser.Items[intindexs].Selected = true;
 						e = new EventArgs();
 						menuitem_ser_reset_Click(this,e);
-						cclass_sms.Addmsg("O","",str_cmd,"","重启"+cclass_ser[intindexs].svrname+"服务器的"+cclass_ser[intindexs].servicename+"服务操作成功，功能稍候生效！","");
+						cclass_sms.Addmsg("O","",str_cmd,"重启"+cclass_ser[intindexs].svrname+"服务器的"+cclass_ser[intindexs].servicename+"服务操作成功，功能稍候生效！","","");
 						cclass_sms.CanGet = true;
 						return;
 					}
 					if (recmsg.Substring(recmsg.Length-1,1)=="e"||recmsg.Substring(recmsg.Length-1,1)=="E"||recmsg.Substring(recmsg.Length-1,1)=="Ｅ")
 					{
+						currentTime = System.DateTime.Now;
 						per_sendTM=currentTime.AddMinutes(120.0);
 						ser_sendTM=currentTime.AddMinutes(120.0);
 						port_sendTM=currentTime.AddMinutes(120.0);
 						icmp_sendTM=currentTime.AddMinutes(120.0);
 						web_sendTM=currentTime.AddMinutes(120.0);
-						cclass_sms.Addmsg("O","",str_cmd,"","暂停报警2小时操作成功，功能稍候生效！","");						
+						cclass_sms.Addmsg("O","",str_cmd,"暂停报警2小时操作成功，功能稍候生效！","","");						
 						cclass_sms.CanGet = true;
 						return;
 					}
