@@ -407,7 +407,7 @@ namespace Spy
 				DbOper.dealdata ( "update svrlist set server ='" + cclass_per[li_row].svrname.Replace("'", "''") + "',username = '" + 
 					cclass_per[li_row].users.Replace("'", "''") + "',pwd = '" + cs_pwd.Replace("'", "''") + "',checkcpu = " + ci_ck_cpu + ",cpuup = " + 
 					cclass_per[li_row].cpuup + ",cpucount = " + cclass_per[li_row].cpucount + ",memup = " + cclass_per[li_row].memup +
-					" ,checkmem = " + ci_ck_mem + " where type = 'performance' and server = '" + cclass_per[li_row].svrname.Replace("'", "''") + "'" );
+					" ,checkmem = " + ci_ck_mem + " where type = 'performance' and server = '" + lv_per.Items[li_row].Text.Replace("'", "''") + "'" );
 				// 修改内存数据（删除不方便，所以直接改）
 				// 把这些服务器加到监控的情况列表中
 				lv_per.Items[li_row].SubItems[0].Text = tb_per_svrname.Text;
