@@ -26,7 +26,7 @@ namespace SpyTests
 			var lv = Get<ListView>(spy, "lv_info");
 			Assert.Equal(new[] { "localhost(监控数据库)", "spy", "0", "0", "1", "0" }, Row(lv, 0));
 			Assert.Equal("1", Get<TextBox>(spy, "txtrmsm").Text);
-			SelectRow(spy, 0);
+			Select(spy, "lv_info", 0);
 			Fill(spy, "MS SQL Server", "localhost", "other", true, true);
 			Assert.Empty(Dialogs(() => Click(spy, "btn_info_modi_Click")));
 			Assert.Equal("1", Query("select setting from setting where name = 'Mail'").Rows[0][0]);
@@ -81,7 +81,7 @@ namespace SpyTests
 			Assert.Equal(1, lv.Items.Count);
 			Assert.Empty(Query("select * from svrlist").Rows);
 			Add(spy, "MS SQL Server", "localhost", "biz", false, false);
-			SelectRow(spy, 1);
+			Select(spy, "lv_info", 1);
 			Fill(spy, "MS SQL Server", "localhost", "missing", false, false);
 			Assert.Contains("missing", Dialogs(() => Click(spy, "btn_info_modi_Click")).Single());
 			Assert.Equal("biz", lv.Items[1].SubItems[1].Text);
@@ -97,13 +97,13 @@ namespace SpyTests
 			var spy = NewSpy();
 			var lv = Get<ListView>(spy, "lv_info");
 			Add(spy, "MS SQL Server", "localhost", "biz", false, false);
-			SelectRow(spy, 1);
+			Select(spy, "lv_info", 1);
 			Fill(spy, "MS SQL Server", "localhost", "biz2", false, true);
 			Assert.Empty(Dialogs(() => Click(spy, "btn_info_modi_Click")));
 			Assert.Equal("biz2", lv.Items[1].SubItems[1].Text);
 			Assert.Equal("biz2", Get<class_info[]>(spy, "cclass_info")[1].dbname);
 			Assert.Equal(new object[] { "biz2", 1L }, Query("select dbname, sendsms from svrlist where type = 'info'").Rows[0].ItemArray);
-			SelectRow(spy, 0);
+			Select(spy, "lv_info", 0);
 			Click(spy, "btn_info_del_Click");
 			Assert.Equal(new[] { "localhost(监控数据库)" }, lv.Items.Cast<ListViewItem>().Select(i => i.Text));
 			Assert.Equal(1, Get<int>(spy, "ci_info_count"));
@@ -186,7 +186,7 @@ namespace SpyTests
 			Sql("insert into mailmsg(address, msg, status) values('a@example.com', 'sent mail', 1), ('a@example.com', 'queued mail', 0)", biz);
 			var spy = NewSpy();
 			Add(spy, "MS SQL Server", "localhost", "biz", false, false);
-			SelectRow(spy, 1);
+			Select(spy, "lv_info", 1);
 			Assert.Equal("biz已发短信:sent sms", Grid(spy, "menuitem_info_sentsms_Click"));
 			Assert.Equal("biz已收短信:reply sms", Grid(spy, "menuitem_info_receivedsms_Click"));
 			Assert.Equal("biz已发邮件:sent mail", Grid(spy, "menuitem_info_sentmail_Click"));
@@ -220,13 +220,6 @@ namespace SpyTests
 		}
 
 		// Mono 的 ListView 在建立句柄之前没有选中项（程序里窗体已显示）
-		private static void SelectRow(SpyForm spy, int index)
-		{
-			ListView lv = Get<ListView>(spy, "lv_info");
-			lv.Handle.ToString();
-			lv.Items[index].Selected = true;
-		}
-
 		private static string[] Row(ListView lv, int index)
 		{
 			return lv.Items[index].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();

@@ -43,13 +43,6 @@ namespace SpyTests
 			return "http://127.0.0.1:" + ClosedPort() + path;
 		}
 
-		// 如用户点选一样选中一行（列表要有窗口句柄才有选中项）
-		private static void Select(SpyForm spy, string list, int index)
-		{
-			Get<ListView>(spy, list).Handle.ToString();
-			Get<ListView>(spy, list).Items[index].Selected = true;
-		}
-
 		// 127.0.0.1 上的网站：根页面 200，其他页面 404
 		private static HttpListener Serve(out string url)
 		{

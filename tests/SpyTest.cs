@@ -25,6 +25,10 @@ namespace SpyTests
 		/// </summary>
 		public static void NewData()
 		{
+			if (Data != null)
+			{
+				Directory.Delete(Data, true);
+			}
 			Data = Path.Combine(Path.GetTempPath(), "spytest_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Data);
 			Environment.SetEnvironmentVariable("STUBS_DATA", Data);
@@ -146,6 +150,16 @@ namespace SpyTests
 		private static FieldInfo FindField(object target, string field)
 		{
 			return target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+		}
+
+		/// <summary>
+		/// 选中列表的一行。Mono 的 ListView 要有窗口句柄才有选中项，如显示出来的窗体一样，所以先取句柄。
+		/// </summary>
+		public static void Select(Form form, string list, int index)
+		{
+			ListView lv = Get<ListView>(form, list);
+			lv.Handle.ToString();
+			lv.Items[index].Selected = true;
 		}
 
 		/// <summary>
