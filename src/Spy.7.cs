@@ -100,8 +100,8 @@ namespace Spy
 		#region 托盘
 		private void Spy_SizeChanged(object sender, System.EventArgs e)
 		{
-			// 最小化时隐藏到托盘
-			if (this.WindowState == FormWindowState.Minimized)
+			// 最小化时隐藏到托盘；已在托盘时不再隐藏（Mono 在窗口管理器下显示窗口时仍报最小化）
+			if (this.WindowState == FormWindowState.Minimized && !Notfy_icon.Visible)
 			{
 				this.Hide();
 				Notfy_icon.Visible = true;
@@ -110,7 +110,7 @@ namespace Spy
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
-			// 先恢复再显示，否则显示时仍为最小化，又会被隐藏
+			// 先恢复再显示，托盘图标在显示之后才去掉
 			this.WindowState = FormWindowState.Normal;
 			this.Show();
 			this.Activate();

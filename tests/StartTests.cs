@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Spy;
@@ -107,16 +108,28 @@ namespace SpyTests
 		{
 			NewData();
 			var spy = NewSpy();
-			// Xvfb 下没有窗口管理器，窗口只能在显示之前设为最小化
-			spy.WindowState = FormWindowState.Minimized;
-			Click(spy, "Spy_SizeChanged");
-			Assert.False(spy.Visible);
-			Assert.True(Get<NotifyIcon>(spy, "Notfy_icon").Visible);
-			Click(spy, "menuItem1_Click");
-			Assert.True(spy.Visible);
-			Assert.Equal(FormWindowState.Normal, spy.WindowState);
-			Assert.False(Get<NotifyIcon>(spy, "Notfy_icon").Visible);
+			spy.Show();
+			// 两轮：最小化由窗口管理器（openbox）完成，所以等它
+			for (int round = 0; round < 2; round++)
+			{
+				spy.WindowState = FormWindowState.Minimized;
+				Assert.True(Until(() => !spy.Visible));
+				Assert.True(Get<NotifyIcon>(spy, "Notfy_icon").Visible);
+				Click(spy, "menuItem1_Click");
+				Assert.True(Until(() => spy.Visible && spy.WindowState == FormWindowState.Normal));
+				Assert.False(Get<NotifyIcon>(spy, "Notfy_icon").Visible);
+			}
 			spy.Close();
+		}
+
+		private static bool Until(Func<bool> done)
+		{
+			for (int i = 0; i < 50 && !done(); i++)
+			{
+				Application.DoEvents();
+				Thread.Sleep(100);
+			}
+			return done();
 		}
 	}
 }
