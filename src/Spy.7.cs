@@ -81,6 +81,9 @@ namespace Spy
 		{
 			cb_sm.Checked = cclass_info[0].sendsm;
 			cb_mail.Checked = cclass_info[0].sendmail;
+			// 设计器中已勾选，值不变时不触发CheckedChanged，所以发送开关直接随勾选
+			cb_sendsm = cb_sm.Checked;
+			cb_sendmail = cb_mail.Checked;
 			cb_performance.Checked = true;
 			cb_service.Checked = true;
 			cb_port.Checked = true;

@@ -118,14 +118,17 @@ namespace SpyTests
 		{
 			NewData();
 			Sql("insert into mainmsg(IO, mobile, msg, status, errcount) values('O', '13900000011', 'first', 0, 0), ('O', '13900000022', 'second', 0, 0)");
+			Setting("Sms", "1");
 			var spy = NewSpy();
 			OpenModem(spy);
 			SendTick(spy);
-			Assert.Equal("", DataFile("sms_out.txt"));
-			Get<CheckBox>(spy, "cb_sm").Checked = true;
-			SendTick(spy);
 			Assert.Equal("11|13900000011|first\n", DataFile("sms_out.txt"));
 			Assert.Equal("0,0", Rows("select status from mainmsg order by ID"));
+			// 取消短信发送后不再发，再勾选又发
+			Get<CheckBox>(spy, "cb_sm").Checked = false;
+			SendTick(spy);
+			Assert.Equal("11|13900000011|first\n", DataFile("sms_out.txt"));
+			Get<CheckBox>(spy, "cb_sm").Checked = true;
 			SendTick(spy);
 			Assert.Equal("11|13900000011|first\n12|13900000022|second\n", DataFile("sms_out.txt"));
 			Assert.Equal("1,0", Rows("select status from mainmsg order by ID"));
@@ -137,9 +140,9 @@ namespace SpyTests
 		{
 			NewData();
 			Sql("insert into mainmsg(IO, mobile, msg, status, errcount) values('O', '12345', 'lost', 0, 0)");
+			Setting("Sms", "1");
 			var spy = NewSpy();
 			OpenModem(spy);
-			Get<CheckBox>(spy, "cb_sm").Checked = true;
 			SendTick(spy);
 			SendTick(spy);
 			Assert.Equal("0|1", Rows("select status, errcount from mainmsg"));
@@ -158,8 +161,8 @@ namespace SpyTests
 				Setting("smtpserver", "127.0.0.1:" + smtp.Port);
 				Setting("smtpfrom", "spy@localhost");
 				Sql("insert into mailmsg(address, title, msg, status, errcount) values('ops@localhost', '磁盘告警', 'C盘已满', 0, 0)");
+				Setting("Mail", "1");
 				var spy = NewSpy();
-				Get<CheckBox>(spy, "cb_mail").Checked = true;
 				SendTick(spy);
 				string mail = smtp.Mail();
 				Assert.Contains("RCPT TO:<ops@localhost>", mail);
@@ -176,6 +179,7 @@ namespace SpyTests
 			NewData();
 			using (var smtp = new SmtpListener())
 			{
+				Setting("Mail", "1");
 				var spy = NewSpy();
 				Dialogs(() => Click(spy, "btntestmail_Click"), form =>
 				{
@@ -188,7 +192,6 @@ namespace SpyTests
 				});
 				Assert.Equal("127.0.0.1:" + smtp.Port, Rows("select setting from setting where name = 'smtpserver'"));
 				Assert.Equal("1", Get<TextBox>(spy, "txtrmmail").Text);
-				Get<CheckBox>(spy, "cb_mail").Checked = true;
 				SendTick(spy);
 				string mail = smtp.Mail();
 				Assert.Contains("RCPT TO:<ops@localhost>", mail);
