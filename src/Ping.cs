@@ -12,6 +12,7 @@ namespace Spy
 	
 	const int SOCKET_ERROR = -1;
 	const int ICMP_ECHO = 8;
+	const int ICMP_ECHOREPLY = 0;
 
 
 	public string  HostName;
@@ -66,12 +67,13 @@ namespace Spy
 		
 		//获取命令行输出
 		string	outputt=p.StandardOutput.ReadToEnd();
+		p.Close();
 
 //Ping 均为完成: 数据包: 已发送 = 1，已接收 = 0，丢失 = 1 (100% 丢失)，
 		int   ptindex,indexstart,indexend,mylen;
 
 		// This parsing matches only English ping output. In Chinese output the text "Received = 0"
-		// is absent, so it falls through to the success path.
+		// is absent, so it falls through to the success path, which finds no "Average = " either.
 		if(outputt.IndexOf("Received = 0")>0)
 		{//ping 失败
 			// 11 is the length of "data:\r\r\n\r\r\n". The status becomes the first line after
@@ -84,7 +86,13 @@ namespace Spy
 		}
 		//ping 成功
 		//获取时间信息  Average = 0 毫秒
-		indexstart=outputt.IndexOf("Average = ")+10;
+		indexstart=outputt.IndexOf("Average = ");
+		if(indexstart<0)
+		{//没有平均时间：主机名无法解析、目标不可达或非英文的输出，均按失败处理
+			status="主机没有反应";
+			return SOCKET_ERROR;
+		}
+		indexstart+=10;
 		indexend=outputt.IndexOf("ms",indexstart,outputt.Length-indexstart);
 		mylen=indexend-indexstart;
 		timeConsume=Convert.ToInt32(outputt.Substring(indexstart,mylen));
@@ -123,6 +131,7 @@ namespace Spy
 		} catch (Exception ) {
 			errlog.WriteLog("错误：(ICMP)，未知的主机："+host);
 			status="错误：(ICMP)，未知的主机："+host;
+			socket.Close();
 			return -3;
 		}
 		// Only the first resolved address is pinged. Port 0 is used because ICMP has no ports.
@@ -182,6 +191,7 @@ namespace Spy
 		{
 			errlog.WriteLog("错误：(ICMP)，数据包的进行字节转换出现错误，主机："+host);
 			status="错误：(ICMP)，数据包的进行字节转换出现错误，主机："+host;
+			socket.Close();
 			return -3;
 		}
 		// Convert the byte array payload into 
@@ -212,6 +222,7 @@ namespace Spy
 		{
 			errlog.WriteLog("错误：(ICMP)，数据包的进行字节转换出现错误，主机："+host);
 			status="错误：(ICMP)，数据包的进行字节转换出现错误，主机："+host;
+			socket.Close();
 			return -3;
 		}
 		
@@ -225,10 +236,19 @@ namespace Spy
 			
 		// Send the ICMP packet to the server
 		// Return error if we can't.
-		if((bytescount= socket.SendTo(ToSendData,nPacketSize,0,endPointToHost))==SOCKET_ERROR)
+		try
+		{
+			bytescount= socket.SendTo(ToSendData,nPacketSize,0,endPointToHost);
+		}
+		catch(SocketException)
+		{//无法到达的网络等发送错误
+			bytescount=SOCKET_ERROR;
+		}
+		if(bytescount==SOCKET_ERROR)
 		{
 			errlog.WriteLog("错误：(ICMP)，不正确的建立Socket服务，主机："+host);
 			status="错误：(ICMP)，不正确的建立Socket服务，主机："+host;
+			socket.Close();
 			return -3;
 		}
 
@@ -267,7 +287,8 @@ namespace Spy
 				socket.Close();
 				return -2;
 			}
-		}  while (bytescount <= 0);
+			// 只认本机发出的回显应答（类型0、同一标识），其他ICMP包（如回环上自己的请求）不算
+		}  while (bytescount <= 0 || ReceiveData[(ReceiveData[0]&0x0F)*4]!=ICMP_ECHOREPLY || BitConverter.ToUInt16(ReceiveData,(ReceiveData[0]&0x0F)*4+4)!=packet.Identifier);
 		status="正常";
 		socket.Close();
 		return 0;
