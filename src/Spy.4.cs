@@ -688,7 +688,8 @@ namespace Spy
 				return ;
 			}
 
-			if ( tb_port_port.Text.Trim() == "" )
+			int ci_port;
+			if ( tb_port_port.Text.Trim() == "" || !int.TryParse ( tb_port_port.Text, out ci_port ) )
 			{
 				MessageBox.Show("请输入端口号！","警告",MessageBoxButtons.OK,MessageBoxIcon.Warning);
 				this.Cursor = Cursors.Default;
@@ -699,8 +700,7 @@ namespace Spy
 			cclass_port[ci_port_count] = new class_port( );
 			cclass_port[ci_port_count].svrname = tb_port_svrname.Text;
 			cclass_port[ci_port_count].ipadd = tb_port_ip.Text;
-			// Convert.ToInt32 throws on non-numeric text; only blank input is checked beforehand.
-			cclass_port[ci_port_count].port = Convert.ToInt32(tb_port_port.Text);
+			cclass_port[ci_port_count].port = ci_port;
 			cclass_port[ci_port_count].status = check_port ( cclass_port[ci_port_count].ipadd, cclass_port[ci_port_count].port );
 
 			// 把监控的服务器加到数据库中

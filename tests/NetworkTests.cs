@@ -141,8 +141,9 @@ namespace SpyTests
 		{
 			NewData();
 			var spy = NewSpy();
-			Assert.Equal(new[] { "请输入端口号！" }, Dialogs(() => AddPort(spy, "db", " ")));
+			Assert.Equal(new[] { "请输入端口号！", "请输入端口号！" }, Dialogs(() => { AddPort(spy, "db", " "); AddPort(spy, "db", "8o"); }));
 			Assert.Empty(Get<ListView>(spy, "lv_port").Items);
+			Assert.Equal(Cursors.Default, spy.Cursor);
 			AddPort(spy, "db", ClosedPort());
 			Assert.Equal("不正常", Row(spy, "lv_port", 0).SubItems[3].Text);
 			Assert.Equal(Color.Red, Row(spy, "lv_port", 0).BackColor);
