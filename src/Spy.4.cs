@@ -254,6 +254,13 @@ namespace Spy
 
 		private void btn_per_del_Click(object sender, System.EventArgs e)
 		{
+			// 监控线程正在使用服务器数组，删除或修改会使它读错，所以先判断
+			if ( cb_ischeckper == true )
+			{
+				MessageBox.Show(this,"因为系统进行监控，请稍后再试一次!","提示",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1 );
+				return ;
+			}
+
 			// 由于返回的是选中的个数，最小为1，所以要进行for控制
 			int selcount = lv_per.SelectedItems.Count;
 			int rowindex;
@@ -343,6 +350,13 @@ namespace Spy
 
 		private void btn_per_modi_Click(object sender, System.EventArgs e)
 		{
+			// 监控线程正在使用服务器数组，删除或修改会使它读错，所以先判断
+			if ( cb_ischeckper == true )
+			{
+				MessageBox.Show(this,"因为系统进行监控，请稍后再试一次!","提示",MessageBoxButtons.OK,MessageBoxIcon.Warning,MessageBoxDefaultButton.Button1 );
+				return ;
+			}
+
 			// 如果是只选中一行，表示修改一台服务器的设置
 			if ( lv_per.SelectedItems.Count == 1 )
 			{

@@ -159,7 +159,12 @@ namespace SpyTests
 			var spy = NewSpy();
 			AddServer(spy, "localhost", false);
 			AddServer(spy, "127.0.0.1", false);
+			// 检查线程正在走服务器数组时不删
+			Set(spy, "cb_ischeckper", true);
 			Row(spy, "lv_per", 0);
+			Assert.Equal(new[] { "因为系统进行监控，请稍后再试一次!" }, Dialogs(() => Click(spy, "btn_per_del_Click")));
+			Assert.Equal(2, Get<ListView>(spy, "lv_per").Items.Count);
+			Set(spy, "cb_ischeckper", false);
 			Click(spy, "btn_per_del_Click");
 			Assert.Equal("127.0.0.1", Get<ListView>(spy, "lv_per").Items.Cast<ListViewItem>().Single().Text);
 			Assert.Equal("127.0.0.1", Get<class_per[]>(spy, "cclass_per")[0].svrname);
