@@ -133,7 +133,6 @@ namespace Spy
 								}
 							}
 							cclass_per[i].cpu_overup_count = 0;
-							testcpucount = 0;
 							if (flag!=2)
 							{
 								pb_per.Image = pb_red.Image;
@@ -197,6 +196,11 @@ namespace Spy
 					lv_per.Items[i].SubItems[5].Text = "--";
 				}
 				
+			}
+			// 每100次检查后重新计数，这一次超限的各台服务器都已判断过
+			if (testcpucount == 100)
+			{
+				testcpucount = 0;
 			}
 			if (flag<1)
 			{

@@ -188,6 +188,27 @@ namespace SpyTests
 		}
 
 		[Fact]
+		public void CpuAlertComesAtTheHundredthCheckOfARoundAfterARoundWithout()
+		{
+			NewData();
+			Sql("insert into setting(name, setting, mem) values('Mobile1', '13800000000', '')");
+			var spy = NewSpy();
+			AddServer(spy, "localhost", true, "100000000");
+			class_per server = Get<class_per[]>(spy, "cclass_per")[0];
+			server.cpucount = 0;
+			// 一轮的第100次检查未超限，不报警
+			Set(spy, "testcpucount", 99);
+			Call(spy, "TestPer");
+			Assert.Equal("", Alerts());
+			server.cpuup = -1;
+			for (int i = 0; i < 100; i++)
+			{
+				Call(spy, "TestPer");
+			}
+			Assert.Contains("服务器：localhost的CPU使用率超过限额：-1%", Alerts());
+		}
+
+		[Fact]
 		public void PerformanceCheckWithinLimitsIsWhiteAndGreenAndPerLogOffLogsNothing()
 		{
 			NewData();
