@@ -513,7 +513,7 @@ namespace Spy
 						
 						for (i=0;i<ci_per_count;i++)
 						{
-							recmsg = "\n"+ recmsg + i +"："+ cclass_per[i].svrname + "|"+ Convert.ToString(Math.Round(cclass_per[i].cpu_usage_per,0)) +"%|" +Convert.ToString(Math.Round(cclass_per[i].mem_usage ,0))+"M";
+							recmsg = recmsg + "\n" + i +"："+ cclass_per[i].svrname + "|"+ Convert.ToString(Math.Round(cclass_per[i].cpu_usage_per,0)) +"%|" +Convert.ToString(Math.Round(cclass_per[i].mem_usage ,0))+"M";
 						}
 						recmsg = recmsg + " 命令S：服务状态，R：重启，M：关机，E：暂时短信报警2小时；请选择！";
 						cclass_sms.Addmsg("O","",str_cmd,recmsg,"","");
@@ -558,6 +558,12 @@ namespace Spy
 							cclass_sms.CanGet = true;
 							return;
 						}
+					}
+					// 密码前没有命令（如“@Z”）时没有可执行的操作
+					if (recmsg=="")
+					{
+						cclass_sms.CanGet = true;
+						return;
 					}
 					if (recmsg.Substring(recmsg.Length-1,1)=="s"||recmsg.Substring(recmsg.Length-1,1)=="S"||recmsg.Substring(recmsg.Length-1,1)=="Ｓ")
 					{

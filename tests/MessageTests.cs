@@ -316,6 +316,8 @@ namespace SpyTests
 			Sql("insert into users(userno, password) values('remoteuser', 'pw')");
 			var spy = NewSpy();
 			OpenModem(spy);
+			// 密码前没有命令：不回复，此后的短信照样读
+			Assert.Empty(Receive(spy, "@pw"));
 			Receive(spy, "0S");
 			Assert.Equal("短信操作小侦探功能需要密码验证，请重新" + Refusal, SmsTo("13900000001"));
 			Sql("delete from mainmsg");
