@@ -133,8 +133,9 @@ namespace Spy
 		private unsafe string GetString(byte *pByte,int iRun)
 		{
 			string StrRet="";
-			byte[] ByteA=new Byte[200];
-			for(int  i=0;i<iRun;i++)
+			byte[] ByteA=new Byte[iRun];
+			int  i;
+			for(i=0;i<iRun;i++)
 			{
 				if(pByte[i]==0)
 				{
@@ -142,7 +143,7 @@ namespace Spy
 				}
 				ByteA[i]=pByte[i];
 			}
-			StrRet=System.Text.Encoding.Default.GetString(ByteA);
+			StrRet=System.Text.Encoding.Default.GetString(ByteA,0,i);
 			return StrRet;
 		}
 

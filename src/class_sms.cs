@@ -161,6 +161,7 @@ namespace Spy
 				p.StandardInput.WriteLine("exit");
 				string ErrInfo=p.StandardError.ReadToEnd();
 				string ReturnInfo=p.StandardOutput.ReadToEnd();
+				p.Close();
 				if (ErrInfo!="")
 				{
 					errlog.WriteLog("错误：(windows信使)发送失败，原因："+ ErrInfo.Replace("\n","").Replace("\r",""));
@@ -298,6 +299,8 @@ namespace Spy
 						System.Threading.Thread.Sleep(2000);//2秒后，确保发送完成
 						if (ComErr != 0 )
 						{
+							// 短信没有进入模块的发送队列，下次不能按已发处理
+							strSentID = "";
 							if (ComErr==-2 || ComErr == -3)// 通讯异常或超时
 							{
 								errlog.WriteLog("错误：(短信模块)未发短信："+DsTemp.Tables[0].Rows[0]["mobile"].ToString()+" "+Telnum);								

@@ -153,6 +153,19 @@ namespace SpyTests
 		}
 
 		[Fact]
+		public void SmsTheModemRefusesStaysUnsentAndCountsItsErrors()
+		{
+			NewData();
+			Sql("insert into mainmsg(IO, mobile, msg, status, errcount) values('O', '139-0000-0011', 'dashes', 0, 0)");
+			Setting("Sms", "1");
+			var spy = NewSpy();
+			OpenModem(spy);
+			SendTick(spy);
+			SendTick(spy);
+			Assert.Equal("0|2", Rows("select status, errcount from mainmsg"));
+		}
+
+		[Fact]
 		public void SendTimerSendsQueuedMailThroughSmtp()
 		{
 			NewData();
