@@ -287,7 +287,7 @@ namespace Spy
 				// A missing setting is first stored with DefValue and Memo. After that the stored
 				// row wins over DefValue. For example, on an empty table, ("x","1",memo) is
 				// inserted and "1" is returned.
-				if(!recordexist("select * from setting where name= ?",ref strErr,SettingName))
+				if(!recordexist("select * from setting where name= ?",ref strErr,SettingName) && strErr=="")
 				{
 					dealdata("insert into setting(name,setting,mem) values(?,?,?)",SettingName,DefValue,Memo);
 				}

@@ -257,6 +257,7 @@ namespace Spy
 			// Only standard error is returned; an empty string means the command wrote no error
 			// text.
 			errmsg = Proc.StandardError.ReadToEnd();
+			Proc.Close();
 
 			return errmsg;
 		}
