@@ -252,9 +252,12 @@ namespace SpyTests
 			AddHost(spy, "cmd", "nohost.invalid");
 			Sql("update setting set setting = '1' where name = 'icmp_function'");
 			AddHost(spy, "socket", "nohost.invalid");
+			// 发送就出错（广播地址不许发）
+			AddHost(spy, "broadcast", "255.255.255.255");
 			Assert.Equal(new[] { "", "主机没有反应" }, Texts(Row(spy, "lv_icmp", 0)).Skip(3));
 			Assert.Equal(new[] { "", "错误：(ICMP)，未知的主机：nohost.invalid" }, Texts(Row(spy, "lv_icmp", 1)).Skip(3));
-			Assert.Equal(new[] { Color.Red, Color.Red }, Get<ListView>(spy, "lv_icmp").Items.Cast<ListViewItem>().Select(r => r.BackColor));
+			Assert.Equal(new[] { "", "错误：(ICMP)，不正确的建立Socket服务，主机：255.255.255.255" }, Texts(Row(spy, "lv_icmp", 2)).Skip(3));
+			Assert.Equal(new[] { Color.Red, Color.Red, Color.Red }, Get<ListView>(spy, "lv_icmp").Items.Cast<ListViewItem>().Select(r => r.BackColor));
 		}
 
 		[Fact]
