@@ -729,7 +729,7 @@ namespace Spy
             this.cb_service.Size = new System.Drawing.Size(85, 19);
             this.cb_service.TabIndex = 26;
             this.cb_service.Text = "服务器服务";
-            this.cb_service.CheckedChanged += new System.EventHandler(this.checkBox3_CheckedChanged);
+            this.cb_service.CheckedChanged += new System.EventHandler(this.cb_service_CheckedChanged);
             // 
             // cb_mail
             // 
@@ -1133,7 +1133,7 @@ namespace Spy
             this.btn_ser_modi.Name = "btn_ser_modi";
             this.btn_ser_modi.TabIndex = 28;
             this.btn_ser_modi.Text = "修改(&M)";
-            this.btn_ser_modi.Click += new System.EventHandler(this.button2_Click);
+            this.btn_ser_modi.Click += new System.EventHandler(this.btn_ser_modi_Click);
             // 
             // btn_ser_add
             // 
@@ -1151,7 +1151,7 @@ namespace Spy
             this.tb_ser_pwd.Size = new System.Drawing.Size(107, 21);
             this.tb_ser_pwd.TabIndex = 26;
             this.tb_ser_pwd.Text = "";
-            this.tb_ser_pwd.TextChanged += new System.EventHandler(this.textBox1_TextChanged);
+            this.tb_ser_pwd.TextChanged += new System.EventHandler(this.tb_ser_pwd_TextChanged);
             // 
             // label32
             // 
@@ -1187,7 +1187,7 @@ namespace Spy
             this.tb_ser_svrname.Size = new System.Drawing.Size(107, 21);
             this.tb_ser_svrname.TabIndex = 22;
             this.tb_ser_svrname.Text = "";
-            this.tb_ser_svrname.TextChanged += new System.EventHandler(this.textBox3_TextChanged);
+            this.tb_ser_svrname.TextChanged += new System.EventHandler(this.tb_ser_svrname_TextChanged);
             // 
             // label34
             // 
@@ -1541,7 +1541,7 @@ namespace Spy
             this.lv_icmp.Size = new System.Drawing.Size(410, 448);
             this.lv_icmp.TabIndex = 23;
             this.lv_icmp.View = System.Windows.Forms.View.Details;
-            this.lv_icmp.SelectedIndexChanged += new System.EventHandler(this.lv_icmp_SelectedIndexChanged);
+            this.lv_icmp.SelectedIndexChanged += new System.EventHandler(this.lv_web_SelectedIndexChanged);
             // 
             // columnHeader17
             // 
@@ -1636,7 +1636,7 @@ namespace Spy
             this.lv_web.Size = new System.Drawing.Size(410, 448);
             this.lv_web.TabIndex = 22;
             this.lv_web.View = System.Windows.Forms.View.Details;
-            this.lv_web.SelectedIndexChanged += new System.EventHandler(this.lv_icmp_SelectedIndexChanged);
+            this.lv_web.SelectedIndexChanged += new System.EventHandler(this.lv_web_SelectedIndexChanged);
             this.lv_web.MouseUp += new System.Windows.Forms.MouseEventHandler(this.lv_web_MouseUp);
             this.lv_web.DoubleClick += new System.EventHandler(this.lv_web_DoubleClick);
             // 

@@ -609,7 +609,7 @@ namespace Spy
 
 		}
 
-		private void checkBox3_CheckedChanged(object sender, System.EventArgs e)
+		private void cb_service_CheckedChanged(object sender, System.EventArgs e)
 		{
 			cb_checkser=cb_service.Checked;
 			tmr_service.Enabled=cb_service.Checked;

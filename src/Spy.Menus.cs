@@ -395,7 +395,7 @@ namespace Spy
 				tb_port_port.Text = cclass_port[index].port.ToString();				
 			}
 		}
-		private void lv_icmp_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void lv_web_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			if (lv_web.SelectedItems.Count == 1 )
 			{

@@ -460,7 +460,7 @@ namespace Spy
 		
 		}
 
-		private void textBox1_TextChanged(object sender, System.EventArgs e)
+		private void tb_ser_pwd_TextChanged(object sender, System.EventArgs e)
 		{
 
 		}
@@ -513,12 +513,12 @@ namespace Spy
 			ci_ser_count ++;
 		}
 
-		private void button2_Click(object sender, System.EventArgs e)
+		private void btn_ser_modi_Click(object sender, System.EventArgs e)
 		{
 
 		}
 
-		private void textBox3_TextChanged(object sender, System.EventArgs e)
+		private void tb_ser_svrname_TextChanged(object sender, System.EventArgs e)
 		{
 
 		}
