@@ -281,7 +281,7 @@ namespace Spy
         //  返回：string类型，当前参数值或者参数的默认值        
 		public string GetSettingValue(string SettingName,string DefValue,string Memo)
 		{
-			string strErr="",StrSendSmsOpenOrClose;
+			string strErr="",strValue;
 			try
 			{
 				// A missing setting is first stored with DefValue and Memo. After that the stored
@@ -296,19 +296,19 @@ namespace Spy
 				// catch returns "" rather than DefValue.
 				if(objDataSet.Tables[0].Rows.Count>0)
 				{
-					StrSendSmsOpenOrClose=objDataSet.Tables[0].Rows[0]["setting"].ToString();
+					strValue=objDataSet.Tables[0].Rows[0]["setting"].ToString();
 				}
 				else
 				{
-					StrSendSmsOpenOrClose=DefValue;
+					strValue=DefValue;
 				}
 			}
 			catch(Exception ex)
 			{
 				errlog.WriteLog("错误：(数据库查询)，获取系统参数出错，原因："+ex.Message);
-				StrSendSmsOpenOrClose="";
+				strValue="";
 			}
-			return 	StrSendSmsOpenOrClose;
+			return 	strValue;
 		}
 
         ////////////////////////////////////////////////////////////////////////////

@@ -66,7 +66,7 @@ namespace Spy
 		p.StandardInput.WriteLine("exit");
 		
 		//获取命令行输出
-		string	outputt=p.StandardOutput.ReadToEnd();
+		string	output=p.StandardOutput.ReadToEnd();
 		p.Close();
 
 //Ping 均为完成: 数据包: 已发送 = 1，已接收 = 0，丢失 = 1 (100% 丢失)，
@@ -74,34 +74,34 @@ namespace Spy
 
 		// This parsing matches only English ping output. In Chinese output the text "Received = 0"
 		// is absent, so it falls through to the success path, which finds no "Average = " either.
-		if(outputt.IndexOf("Received = 0")>0)
+		if(output.IndexOf("Received = 0")>0)
 		{//ping 失败
 			// 11 is the length of "data:\r\r\n\r\r\n". The status becomes the first line after
 			// that marker.
-			ptindex=outputt.IndexOf("data:\r\r\n\r\r\n")+11;
-			indexstart=outputt.IndexOf("\r\r\n",ptindex,outputt.Length-ptindex);
+			ptindex=output.IndexOf("data:\r\r\n\r\r\n")+11;
+			indexstart=output.IndexOf("\r\r\n",ptindex,output.Length-ptindex);
 			mylen=indexstart-ptindex;
-			status=outputt.Substring(ptindex,mylen);
+			status=output.Substring(ptindex,mylen);
 			return SOCKET_ERROR;
 		}
 		//ping 成功
 		//获取时间信息  Average = 0 毫秒
-		indexstart=outputt.IndexOf("Average = ");
+		indexstart=output.IndexOf("Average = ");
 		if(indexstart<0)
 		{//没有平均时间：主机名无法解析、目标不可达或非英文的输出，均按失败处理
 			status="主机没有反应";
 			return SOCKET_ERROR;
 		}
 		indexstart+=10;
-		indexend=outputt.IndexOf("ms",indexstart,outputt.Length-indexstart);
+		indexend=output.IndexOf("ms",indexstart,output.Length-indexstart);
 		mylen=indexend-indexstart;
-		timeConsume=Convert.ToInt32(outputt.Substring(indexstart,mylen));
+		timeConsume=Convert.ToInt32(output.Substring(indexstart,mylen));
 
 //		获取字节大小信息 bytes=32 
-		indexstart=outputt.IndexOf("bytes=")+6;
-		indexend=outputt.IndexOf(" time",indexstart,outputt.Length-indexstart);
+		indexstart=output.IndexOf("bytes=")+6;
+		indexend=output.IndexOf(" time",indexstart,output.Length-indexstart);
 		mylen=indexend-indexstart;
-		bytescount=Convert.ToInt32(outputt.Substring(indexstart,mylen));
+		bytescount=Convert.ToInt32(output.Substring(indexstart,mylen));
 
 		status="";
 

@@ -98,7 +98,7 @@ namespace Spy
 						PerLogTime = System.DateTime.Now;
 						now = System.DateTime.Now;
 						now = now.ToLocalTime();
-						DbOper.dealdata("INSERT INTO perlog(server, logtime, cpuusage, memusage, memusageper, cpu_peak, mem_peak) VALUES ('"+(cclass_per[i].svrname ?? "").Replace("'","''")+"','"+now.ToString()+"',"+System.Math.Round(cclass_per[i].cpu_usage_per,2)+","+System.Math.Round(cclass_per[i].mem_usage,2)+","+System.Math.Round(cclass_per[i].mem_usage_per,2)+","+System.Math.Round(cclass_per[i].cpu_usage_per_peak,2)+","+System.Math.Round(cclass_per[i].mem_usage_per_peak,2)+")");
+						DbOper.dealdata("INSERT INTO perlog(server, logtime, cpuusage, memusage, memusageper, cpu_peak, mem_peak) VALUES ('"+(cclass_per[i].svrname ?? "").Replace("'","''")+"','"+now.ToString()+"',"+System.Math.Round(cclass_per[i].cpu_usage_per,2)+","+System.Math.Round(cclass_per[i].mem_usage,2)+","+System.Math.Round(cclass_per[i].mem_usage_per,2)+","+System.Math.Round(cclass_per[i].cpu_usage_per_peak,2)+","+System.Math.Round(cclass_per[i].mem_usage_peak,2)+")");
 					}
 				}
 				if (cclass_per[i].checkcpu)
@@ -157,7 +157,7 @@ namespace Spy
 				{
 					lv_per.Items[i].SubItems[2].Text = System.Math.Round(cclass_per[i].mem_usage,2)+"M";
 					lv_per.Items[i].SubItems[3].Text = System.Math.Round(cclass_per[i].mem_usage_per,2)+"%";
-					lv_per.Items[i].SubItems[5].Text = System.Math.Round(cclass_per[i].mem_usage_per_peak,2)+"M";
+					lv_per.Items[i].SubItems[5].Text = System.Math.Round(cclass_per[i].mem_usage_peak,2)+"M";
 					if (cclass_per[i].mem_usage>cclass_per[i].memup)
 					{
 						lv_per.Items[i].BackColor =System.Drawing.Color.Red;
@@ -167,7 +167,7 @@ namespace Spy
 							string str_sendmail = "O";
 							string str_sendsmsno = "";
 							string str_sendmsg = "服务器小侦探，性能监控有了新发现，请及时解决";
-							string str_sendsmsmsg = "服务器："+cclass_per[i].svrname+"的内存超过限额："+System.Math.Round(cclass_per[i].memup,2)+"M，现为："+System.Math.Round(cclass_per[i].mem_usage,2)+"M("+System.Math.Round(cclass_per[i].mem_usage_per,2)+"%)，最高："+System.Math.Round(cclass_per[i].mem_usage_per_peak,2)+"M";
+							string str_sendsmsmsg = "服务器："+cclass_per[i].svrname+"的内存超过限额："+System.Math.Round(cclass_per[i].memup,2)+"M，现为："+System.Math.Round(cclass_per[i].mem_usage,2)+"M("+System.Math.Round(cclass_per[i].mem_usage_per,2)+"%)，最高："+System.Math.Round(cclass_per[i].mem_usage_peak,2)+"M";
 							Addmsg(str_sendmail,str_sendsmsno,str_sendmsg,str_sendsmsmsg,"","performance");
 							if (currentTime.Hour>=8&&currentTime.Hour<=22)
 							{
@@ -321,18 +321,18 @@ namespace Spy
 		public string check_port(string strIP, int iPort)
 		{
 			string RetStr = "";
-			Socket scoket;
+			Socket socket;
 			IPAddress IP = IPAddress.Parse(strIP);
 			IPEndPoint ie = new IPEndPoint(IP, iPort);
-			scoket = new Socket(AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Tcp);                
-			scoket.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.ReceiveTimeout,1000);
+			socket = new Socket(AddressFamily.InterNetwork,SocketType.Stream,ProtocolType.Tcp);                
+			socket.SetSocketOption(SocketOptionLevel.Socket,SocketOptionName.ReceiveTimeout,1000);
 			try
 			{
-				scoket.Connect(ie);
+				socket.Connect(ie);
 			}
 			catch
 			{
-				scoket.Close();
+				socket.Close();
 				return "不正常";
 			}
 			string sendmsg = "ClientSend";
@@ -340,16 +340,16 @@ namespace Spy
 			byData = Encoding.ASCII.GetBytes(sendmsg);
 			try
 			{
-				scoket.Send(byData,byData.Length,0);
+				socket.Send(byData,byData.Length,0);
 			}
 			catch (Exception ex)
 			{
 				errlog.WriteLog("错误：(端口监控，发送数据失败)"+ex.Message);
-				scoket.Close();
+				socket.Close();
 				return "发送数据失败";
 			}
-			scoket.Shutdown(SocketShutdown.Both);
-			scoket.Close();
+			socket.Shutdown(SocketShutdown.Both);
+			socket.Close();
 			if (RetStr == "")
 			{
 				RetStr = "正常";

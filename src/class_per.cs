@@ -21,7 +21,7 @@ namespace Spy
 		public double cpu_usage_per_peak;	// CPU使用率峰值(%)
 		public double mem_usage;		// 内存使用量(M)
 		public double mem_usage_per;		// 内存使用率(%)
-		public double mem_usage_per_peak;	// 内存使用量峰值(M)
+		public double mem_usage_peak;	// 内存使用量峰值(M)
 		public int cpu_overup_count;		// CPU超限次数
 		public string TimerHandle;		// 定时操作（"服务器定时重启"或空）
 		public DateTime Timer;			// 定时操作的时间
@@ -90,7 +90,7 @@ namespace Spy
 
 				//峰值和超限次数
 				if (cpu_usage_per > cpu_usage_per_peak) cpu_usage_per_peak = cpu_usage_per;
-				if (mem_usage > mem_usage_per_peak) mem_usage_per_peak = mem_usage;
+				if (mem_usage > mem_usage_peak) mem_usage_peak = mem_usage;
 				if (cpu_usage_per > cpuup) cpu_overup_count++;
 			}
 			catch (Exception ex)

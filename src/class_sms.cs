@@ -115,19 +115,19 @@ namespace Spy
 				SQLSTR = "INSERT INTO hismsg(IO, server, mobile, msg, status, addtime, sendtime, sender, errcount, mem)";
 			}
 			DbOper.mcnStr = mainsqlstr;	
-			int cccc;
+			int i;
 			string SQLSTR1;
 			// Splits the text into rows of 68 characters. For example, 150 characters gives two
 			// full rows (0–67 and 68–135) and a 14-character remainder row. An empty message
 			// inserts nothing.
-			for (cccc=0;cccc<(msg.Length/68);cccc++)
+			for (i=0;i<(msg.Length/68);i++)
 			{
-				SQLSTR1 = SQLSTR+ "VALUES ('"+SqlText(IO)+"','"+SqlText(svrname)+"','"+SqlText(mobile)+"','"+SqlText(msg.Substring(68*cccc,68))+"',0,'"+System.DateTime.Now.ToString()+"',Null,'Spy',0,'"+SqlText(mem)+"')";
+				SQLSTR1 = SQLSTR+ "VALUES ('"+SqlText(IO)+"','"+SqlText(svrname)+"','"+SqlText(mobile)+"','"+SqlText(msg.Substring(68*i,68))+"',0,'"+System.DateTime.Now.ToString()+"',Null,'Spy',0,'"+SqlText(mem)+"')";
 				DbOper.dealdata(SQLSTR1);
 			}
-			if (cccc*68<msg.Length)
+			if (i*68<msg.Length)
 			{
-				SQLSTR1 = SQLSTR+ "VALUES ('"+SqlText(IO)+"','"+SqlText(svrname)+"','"+SqlText(mobile)+"','"+SqlText(msg.Substring(68*cccc,msg.Length-68*cccc))+"',0,'"+DateTime.Now.ToString()+"',Null,'Spy',0,'"+SqlText(mem)+"')";
+				SQLSTR1 = SQLSTR+ "VALUES ('"+SqlText(IO)+"','"+SqlText(svrname)+"','"+SqlText(mobile)+"','"+SqlText(msg.Substring(68*i,msg.Length-68*i))+"',0,'"+DateTime.Now.ToString()+"',Null,'Spy',0,'"+SqlText(mem)+"')";
 				DbOper.dealdata(SQLSTR1);
 			}
 		}
@@ -198,8 +198,8 @@ namespace Spy
 		public void Sendmsg(string connectionstr)
 		{
 			int ErrCode,ComErr;
-			string Telnum="";
-			string MailInfo="";				
+			string StrErr="";
+			string FailedMsg="";				
 			// Re-entry guard for timer-driven calls. Every exit path must set CanSend back to
 			// true, or sending stops for good.
 			if (CanSend == false)		
@@ -227,7 +227,7 @@ namespace Spy
 			if (strSentID != "")
 			{				
 				//判断以前发的信息是否成功
-				if (!Sendsms.GetFailedMsg(Commindex, out MailInfo))//如果成功才修改库				
+				if (!Sendsms.GetFailedMsg(Commindex, out FailedMsg))//如果成功才修改库				
 				{
 					//修改数据库			
 					//如果以前连接不为空，那么首先选择以前的连接
@@ -250,7 +250,7 @@ namespace Spy
 					DbOper.ConnectionString = strAnConn[Convert.ToInt32(strSentID.Substring(0,1))];					
 					// The failed record begins with the connection digit, and the row ID runs up
 					// to the first '|'.
-					DbOper.dealdata("Update mainmsg Set errcount="+ sendercount  +	" where ID=" +MailInfo.Substring(1,MailInfo.IndexOf("|")-1));
+					DbOper.dealdata("Update mainmsg Set errcount="+ sendercount  +	" where ID=" +FailedMsg.Substring(1,FailedMsg.IndexOf("|")-1));
 					//释放后执行正常的判断
 					if (connectionstr != "" && connectionstr != null)
 					{
@@ -264,9 +264,9 @@ namespace Spy
 				}
 			}
 			// 以下发送信息
-			DataSet DsTemp = DbOper.ShowData("Select TOP 1 * from mainmsg where status = 0 and IO = 'O' and (errcount is null or errcount < 3) ORDER BY ID,errcount",ref Telnum);
-			// ShowData reports an error through Telnum; this call is then abandoned.
-			if (Telnum!="")
+			DataSet DsTemp = DbOper.ShowData("Select TOP 1 * from mainmsg where status = 0 and IO = 'O' and (errcount is null or errcount < 3) ORDER BY ID,errcount",ref StrErr);
+			// ShowData reports an error through StrErr; this call is then abandoned.
+			if (StrErr!="")
 			{
 				CanSend = true;
 				return;
@@ -295,7 +295,7 @@ namespace Spy
 						// row's database again; the combined value is also passed as the modem's
 						// message ID.
 						strSentID = connindex.ToString() + DsTemp.Tables[0].Rows[0]["ID"].ToString();
-						Telnum=	Sendsms.SendMsg(Commindex, DsTemp.Tables[0].Rows[0]["msg"].ToString(), DsTemp.Tables[0].Rows[0]["mobile"].ToString(), Convert.ToInt32(strSentID), true, out ComErr);
+						StrErr=	Sendsms.SendMsg(Commindex, DsTemp.Tables[0].Rows[0]["msg"].ToString(), DsTemp.Tables[0].Rows[0]["mobile"].ToString(), Convert.ToInt32(strSentID), true, out ComErr);
 						System.Threading.Thread.Sleep(2000);//2秒后，确保发送完成
 						if (ComErr != 0 )
 						{
@@ -303,7 +303,7 @@ namespace Spy
 							strSentID = "";
 							if (ComErr==-2 || ComErr == -3)// 通讯异常或超时
 							{
-								errlog.WriteLog("错误：(短信模块)未发短信："+DsTemp.Tables[0].Rows[0]["mobile"].ToString()+" "+Telnum);								
+								errlog.WriteLog("错误：(短信模块)未发短信："+DsTemp.Tables[0].Rows[0]["mobile"].ToString()+" "+StrErr);								
 								sendercount ++;
 								//修改数据库			
 								DbOper.dealdata("Update mainmsg Set errcount="+ sendercount  +" where ID=" +DsTemp.Tables[0].Rows[0]["ID"].ToString());
@@ -314,7 +314,7 @@ namespace Spy
 							}
 							else
 							{
-								errlog.WriteLog("错误：(短信模块)未发短信："+DsTemp.Tables[0].Rows[0]["mobile"].ToString()+" "+Telnum);
+								errlog.WriteLog("错误：(短信模块)未发短信："+DsTemp.Tables[0].Rows[0]["mobile"].ToString()+" "+StrErr);
 							}
 						}
 					}
@@ -348,7 +348,7 @@ namespace Spy
 			else
 			{
 				int  week,hour;
-				string Telnum = "";
+				string StrErr = "";
 				DateTime now;
 				now = default(DateTime);
 				now= System.DateTime.Now;
@@ -356,7 +356,7 @@ namespace Spy
 				hour=now.Hour;
 				// Allowed only if sendtime has a row for this weekday (Sunday = 0), hour (0–23)
 				// and item.
-				return DbOper.recordexist("select * from sendtime where weekday="+week+" and dayhour="+hour+" and item ='"+SqlText(type)+"'",ref Telnum); 			
+				return DbOper.recordexist("select * from sendtime where weekday="+week+" and dayhour="+hour+" and item ='"+SqlText(type)+"'",ref StrErr); 			
 			}
 		}
 	}	
