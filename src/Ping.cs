@@ -136,7 +136,7 @@ namespace Spy
 		}
 		// Only the first resolved address is pinged. Port 0 is used because ICMP has no ports.
 		IPEndPoint endPoint = new IPEndPoint(hostEntry.AddressList[0], 0);
-		EndPoint endPointToHost =(EndPoint)endPoint;	
+		EndPoint endPointToHost =endPoint;	
 
 		// Make a host entry out of the local DNS name.
 		// We need to provide the local host endpoint to 
@@ -145,7 +145,7 @@ namespace Spy
 		// the OS to make the endpoint port any available port.
 		localHostEntry = Dns.GetHostByName(Dns.GetHostName()); 
 		IPEndPoint localEndPoint = new IPEndPoint(localHostEntry.AddressList[0], 0);
-		EndPoint endPointLocalHost = (EndPoint)localEndPoint;
+		EndPoint endPointLocalHost = localEndPoint;
 
 		//
 		// Setup an ICMP echo packet with a fixed identifier
@@ -157,9 +157,9 @@ namespace Spy
 		packet.SubCode=0;
 		// The checksum field must be zero while the checksum is computed, so the packet is
 		// serialized once with zero and then again with the result.
-		packet.CheckSum=UInt16.Parse("0");
-		packet.Identifier=UInt16.Parse("45");
-		packet.SequenceNumber = UInt16.Parse("0");
+		packet.CheckSum=0;
+		packet.Identifier=45;
+		packet.SequenceNumber = 0;
 
 
 		// We are going to send 32 bytes. 
@@ -269,7 +269,7 @@ namespace Spy
 			}
 			catch(Exception e)
 			{
-				status=e.Message.ToString();
+				status=e.Message;
 				socket.Close();
 				return SOCKET_ERROR;
 			}

@@ -120,10 +120,7 @@ namespace Spy
 
 		public bool SetSCA(int ComIndex,string SCA)
 		{
-			  bool iRet = AscendSMS.SetSCA(ComIndex,SCA);
-			
-			  return iRet;
- 
+			return AscendSMS.SetSCA(ComIndex,SCA);
 		}
 
 		/// <summary>

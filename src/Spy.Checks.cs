@@ -336,8 +336,7 @@ namespace Spy
 				return "不正常";
 			}
 			string sendmsg = "ClientSend";
-			Byte[] byData = new Byte[1024];			
-			byData = Encoding.ASCII.GetBytes(sendmsg);
+			Byte[] byData = Encoding.ASCII.GetBytes(sendmsg);
 			try
 			{
 				socket.Send(byData,byData.Length,0);
@@ -461,7 +460,7 @@ namespace Spy
 		private void SendMail(DBOperate DbOper)
 		{
 			string errmsg="";
-			DataSet ds = new DataSet();
+			DataSet ds;
 			class_mail_smtp mail = new class_mail_smtp();
 			
 			ds = DbOper.ShowData("select * from mailmsg where status = 0",ref errmsg);
@@ -528,8 +527,7 @@ namespace Spy
 							cclass_sms.CanGet = true;
 							return;
 						}
-						DataSet ds = new DataSet();
-						ds = this.DbOper.ShowData("select * from users where userno ='remoteuser'",ref errmsg);
+						DataSet ds = this.DbOper.ShowData("select * from users where userno ='remoteuser'",ref errmsg);
 						if (ds.Tables.Count>0)
 						{
 							if (ds.Tables[0].Rows.Count>0)

@@ -230,7 +230,6 @@ namespace Spy
 			string pwd="";
 			IniFile myIni = new IniFile("");
 			DataSet ds1;
-			ds1 = new DataSet();
 			string errinfo="";
 			string err="";
 			ds1 =DbOper.ShowData("select * from svrlist where type = 'performance'",ref errinfo);
@@ -314,7 +313,6 @@ namespace Spy
 			string pwd="";
 			IniFile myIni = new IniFile("");
 			DataSet ds1;
-			ds1 = new DataSet();
 			string errinfo="";
 			string err="";
 			try
@@ -389,7 +387,6 @@ namespace Spy
 		private void wf_GetSvrList_port()
 		{
 			DataSet ds1;
-			ds1 = new DataSet();
 			string errinfo="";
 			try
 			{
@@ -434,7 +431,6 @@ namespace Spy
 		{
 			IniFile myIni = new IniFile("");
 			DataSet ds1;
-			ds1 = new DataSet();
 			int retvalue;
 			string errinfo="";
 			try
@@ -492,7 +488,6 @@ namespace Spy
 		{
 			IniFile myIni = new IniFile("");
 			DataSet ds1;
-			ds1 = new DataSet();
 			string errinfo="";
 			
 			try
@@ -534,7 +529,6 @@ namespace Spy
 			string pwd="";
 			IniFile myIni = new IniFile("");
 			DataSet ds1;
-			ds1 = new DataSet();
 			string errinfo="";
 			try
 			{

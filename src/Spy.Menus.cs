@@ -316,8 +316,8 @@ namespace Spy
 						cclass_info[0].dbname = dbName;
 						cclass_info[0].user = userName;
 						cclass_info[0].pwd = password;
-						cclass_info[0].sendmail = ( DbOper.GetSettingValue("Mail","0","邮件发送") == "1" ) ? true : false;
-						cclass_info[0].sendsm = ( DbOper.GetSettingValue("Sms","0","短信发送") == "1" ) ? true : false;
+						cclass_info[0].sendmail = DbOper.GetSettingValue("Mail","0","邮件发送") == "1";
+						cclass_info[0].sendsm = DbOper.GetSettingValue("Sms","0","短信发送") == "1";
 						cclass_info[0].SetConStr();
 						cclass_info[0].gettopid();
 						//更新参数设置里面的监控数据库节点.

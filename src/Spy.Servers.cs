@@ -77,10 +77,10 @@ namespace Spy
 		private void tmr_local_Tick(object sender, System.EventArgs e)
 		{
 			// The CPU counter is rounded to a whole percent, so 37.6 shows as "38 %".
-			txt_localcpu.Text = Math.Round ( (double)pc_localcpu.NextValue(), 0 ).ToString() + " %";
+			txt_localcpu.Text = Math.Round ( pc_localcpu.NextValue(), 0 ).ToString() + " %";
 			// The counter reports bytes; dividing by 1024 twice gives megabytes, so 524288000
 			// shows as "500M".
-			txt_localmem.Text = Math.Round ( (double)(pc_localmem.NextValue()/1024f/1024f), 2 ).ToString() + "M";
+			txt_localmem.Text = Math.Round ( pc_localmem.NextValue()/1024f/1024f, 2 ).ToString() + "M";
 		}
 
 		private void txt_localcpu_TextChanged(object sender, System.EventArgs e)

@@ -350,7 +350,6 @@ namespace Spy
 				int  week,hour;
 				string StrErr = "";
 				DateTime now;
-				now = default(DateTime);
 				now= System.DateTime.Now;
 				week=(int)(now.DayOfWeek);
 				hour=now.Hour;
