@@ -337,10 +337,10 @@ namespace Spy
 	 
 
 		// Header fields plus payload must fill the buffer exactly (1+1+2+2+2+32 = 40); any other
-		// total returns -1, which callers compare against SOCKET_ERROR.
+		// total returns SOCKET_ERROR.
 		if (nIndex != PacketSize)
 		{
-			cbReturn = -1;
+			cbReturn = SOCKET_ERROR;
 			return cbReturn;
 		}
 
