@@ -12,7 +12,7 @@ public class AscendSMS
 	public static extern int OpenComm(int x);   // x = 1,表示 COM1 
 	/// <summary>
 	/// Windows matches DLL names case-insensitively, so "AscendSMS.Dll" loads the same library as
-	/// line 311.
+	/// the OpenComm declaration above.
 	/// </summary>
 	[DllImport("AscendSMS.Dll",EntryPoint="CloseComm")]
 	public static extern int CloseComm(int x);   // x = 1，表示关闭 COM 1

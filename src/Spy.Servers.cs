@@ -269,7 +269,7 @@ namespace Spy
 			{
 				// 取得列表中被选中行号（行号从0开始）
 				rowindex = lv_per.SelectedItems[0].Index;
-				// 取出将要被删除的貌武器名称
+				// 取出将要被删除的服务器名称
 				cs_svrname = cclass_per[rowindex].svrname;
 				// 删除内存数组中的去掉的服务器
 				for ( int j = rowindex; j < ci_per_count; j++ )
@@ -632,7 +632,7 @@ namespace Spy
 			{
 				// 取得列表中被选中行号（行号从0开始）
 				rowindex = lv_ser.SelectedItems[0].Index;
-				// 取出将要被删除的貌武器名称
+				// 取出将要被删除的服务器名称
 				cs_svrname = cclass_ser[rowindex].svrname;
 				cs_typevalue = cclass_ser[rowindex].servicename;
 				// 删除内存数组中的去掉的服务器
